@@ -85,7 +85,7 @@ namespace UnityEngine
             copy.transform.rotation = rotation;
             copy.transform.localScale = source.transform.localScale;
             copy.SetActive(source.activeSelf);
-            foreach (Component component in source.components.ToArray())
+            foreach (Component component in source.components)
             {
                 if (!(component is Transform))
                 {
