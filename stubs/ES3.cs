@@ -17,6 +17,11 @@ public static class ES3
         return new Dictionary<string, JsonElement>();
     }
 
+    static void Write(Dictionary<string, JsonElement> keys)
+    {
+        File.WriteAllText(path, JsonSerializer.Serialize(keys));
+    }
+
     public static bool KeyExists(string key)
     {
         return Read().ContainsKey(key);
@@ -26,7 +31,7 @@ public static class ES3
     {
         var keys = Read();
         keys[key] = JsonSerializer.SerializeToElement(value);
-        File.WriteAllText(path, JsonSerializer.Serialize(keys));
+        Write(keys);
     }
 
     public static T Load<T>(string key)
@@ -48,7 +53,7 @@ public static class ES3
         var keys = Read();
         if (keys.Remove(key))
         {
-            File.WriteAllText(path, JsonSerializer.Serialize(keys));
+            Write(keys);
         }
     }
 
