@@ -136,7 +136,8 @@ public static class Program
             catch (Exception e)
             {
                 // As in Unity, an exception in a script is logged and the game goes on.
-                Console.WriteLine((e.InnerException ?? e).GetType().Name + ": " + (e.InnerException ?? e).Message);
+                Exception thrown = e.InnerException ?? e;
+                Console.WriteLine(thrown.GetType().Name + ": " + thrown.Message);
                 return true;
             }
         }
