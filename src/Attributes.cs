@@ -180,14 +180,14 @@ public class Attributes : MonoBehaviour
             // All buildings are turned off first so that only the unlocked ones end up active.
             for (int i = 0; i < OfficeBuildings.Length; i++)
             {
-                currentActivateOfficeBuilding = (GameObject)OfficeBuildings.GetValue(i); ;
+                currentActivateOfficeBuilding = OfficeBuildings[i];
                 currentActivateOfficeBuilding.SetActive(false);
             }
             // Turns on buildings 0 through OfficeLevel inclusive, so OfficeLevel must be below
             // OfficeBuildings.Length. OfficeUpdate keeps it there.
             for (int j = 0; j < OfficeLevel + 1; j++)
             {       
-                currentActivateOfficeBuilding = (GameObject)OfficeBuildings.GetValue(j);
+                currentActivateOfficeBuilding = OfficeBuildings[j];
                 currentActivateOfficeBuilding.SetActive(true);
             }
 
@@ -385,7 +385,7 @@ public class Attributes : MonoBehaviour
                 SpendStar(OfficeUpdateStarCost,SpendReason.UpgradeOffice);
                 OfficeUpdateStarCost = OfficeUpdateStarCost + 3;
 
-                currentActivateOfficeBuilding = (GameObject)OfficeBuildings.GetValue(OfficeLevel);
+                currentActivateOfficeBuilding = OfficeBuildings[OfficeLevel];
 
                 // The new building and its hire button appear only once the camera has arrived.
                 // The callback reads OfficeLevel when it runs.
@@ -481,8 +481,8 @@ public class Attributes : MonoBehaviour
             girl_change_manager.GetComponent<GirlReset>().girlHeadIcons[GirlIndex].GetComponent<Image>().color = Color.white;
             Destroy(girl_change_manager.GetComponent<GirlReset>().currentGirl);
             Instantiate(girl_change_manager.GetComponent<GirlReset>().effect_Girl_Unlcok, new Vector3(0, 0.1f, 0.5f), transform.rotation);
-            GameObject newGirl = (GameObject)girl_change_manager.GetComponent<GirlReset>().girlModels.GetValue(GirlIndex);
-            girl_change_manager.GetComponent<GirlReset>().currentGirl = Instantiate(newGirl, transform.position, transform.rotation) as GameObject;
+            GameObject newGirl = girl_change_manager.GetComponent<GirlReset>().girlModels[GirlIndex];
+            girl_change_manager.GetComponent<GirlReset>().currentGirl = Instantiate(newGirl, transform.position, transform.rotation);
             girl_change_manager.GetComponent<GirlReset>().currentGirl.transform.SetParent(girlsList.transform);
 
             girl_change_manager.GetComponent<GirlReset>().lockedGirlSkills[GirlIndex].SetActive(false);
