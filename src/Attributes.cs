@@ -132,7 +132,7 @@ public class Attributes : MonoBehaviour
 
 
 
-        //Reset Player Ability From Evergy Save File
+        //Reset Player Ability From Easy Save File
         PlayerHP = ES3.Load<float>("PlayerHP", PlayerHPDefault);
         PlayerHPLevel = ES3.Load<int>("PlayerHPLevel", 0);
 
